@@ -458,7 +458,7 @@ namespace MidaLix
 		/// <param name="sFanRef">fan reference to make curve from</param>
 		/// <param name="sPngCurvePath">file path for curve file</param>
 		/// <param name="sCurveType">type of curve</param>
-		/// <returns></returns>
+		/// <returns>True when a fan matched sFanRef and its curve was drawn</returns>
 		public bool CreateFanCurve(string sFanRef, string sPngCurvePath, string sCurveType)
 		{
 			// The selection is run again from the current inputs, not taken from Select, so the
@@ -476,6 +476,7 @@ namespace MidaLix
 			List<Fan> fans = new List<Fan>();
 			fans = AF.Selection(Products, KSI, m_sDataPath);
 
+			Boolean bDrawn = false;
 			int iCount = fans.Count;
 			for (int i = 0; i < iCount; i++)
 			{
@@ -490,6 +491,7 @@ namespace MidaLix
 							// this wall only. The outer loop still moves on to the remaining fans.
 							if (CreateCurve(krugerFan.FanWall.Layouts[j].Fan, sFanRef, sPngCurvePath, sCurveType) == true)
 							{
+								bDrawn = true;
 								break;
 							}
 						}
@@ -499,13 +501,13 @@ namespace MidaLix
 				{
 					if (CreateCurve(krugerFan, sFanRef, sPngCurvePath, sCurveType) == true)
 					{
+						bDrawn = true;
 						break;
 					}
 				}
 			}
 
-			// This returns true even when no fan matched sFanRef and no file was written.
-			return true;
+			return bDrawn;
 		}
 
 		/// <summary>
