@@ -578,7 +578,11 @@ namespace MidaLix
 				System.IO.File.Delete(sPngCurvePath);
 
 				// The image is 800 by 600 pixels at 96 dpi.
-				zc.MasterPane.GetImage(800, 600, 96, true).Save(sPngCurvePath, System.Drawing.Imaging.ImageFormat.Png);
+				using (System.Drawing.Image imgCurve = zc.MasterPane.GetImage(800, 600, 96, true))
+				{
+					imgCurve.Save(sPngCurvePath, System.Drawing.Imaging.ImageFormat.Png);
+				}
+				zc.Dispose();
 			}
 
 			return bReturn;
