@@ -274,7 +274,7 @@ namespace MidaLix
 
 		private void AppendChildNode(XmlDocument doc, XmlElement parent, string childNodeName, string childNodeValue)
 		{
-			var child = doc.CreateElement(childNodeName); ;
+			var child = doc.CreateElement(childNodeName);
 			child.InnerText = childNodeValue;
 			parent.AppendChild(child);
 		}
@@ -293,7 +293,7 @@ namespace MidaLix
 			// gives 2, halved to 1, so each fan takes the full unit volume.
 			if (sFanArrange.Contains("Dual") == true && sFanArrange.Contains("100%") == true) iNumFans = iNumFans / 2;
 
-			return dUnitAirVol / (double)iNumFans;
+			return dUnitAirVol / iNumFans;
 		}
 
 		/// <summary>
@@ -439,14 +439,9 @@ namespace MidaLix
 			// here 0.15.
 			KSI.ServiceFactor = m_dMotorServiceFactor - 1;
 
-			Boolean bMulti = false;
-			if (m_bAuto == true)
-			{
-				bMulti = true;
-			}
 			KSI.PlenumWidth = m_dCompSizeY;
 			KSI.PlenumHeight = m_dCompSizeZ;
-			KSI.AllowMultipleFans = bMulti;
+			KSI.AllowMultipleFans = m_bAuto;
 			KSI.MotorEfficiencyGrade = Constants.MotorEfficiency._IE3;
 			KSI.RedundantFans = m_iNoStandbyFans;
 		}
@@ -473,8 +468,7 @@ namespace MidaLix
 			BuildInputSeletionInformation(KSI, CDS);
 
 			SimpleSelection AF = new SimpleSelection();
-			List<Fan> fans = new List<Fan>();
-			fans = AF.Selection(Products, KSI, m_sDataPath);
+			List<Fan> fans = AF.Selection(Products, KSI, m_sDataPath);
 
 			Boolean bDrawn = false;
 			int iCount = fans.Count;
@@ -570,7 +564,6 @@ namespace MidaLix
 				zc.ScrollMinY = 0;
 				zc.ScrollMinY2 = 0;
 				Boolean bHideNLine = false;
-				ChartOptions CO = new ChartOptions();
 				Charting.CreateGraph(zc, krugerFan, null, bHideNLine);
 
 				// Any earlier file at this path is removed first, so it is replaced. If the chart
