@@ -255,7 +255,7 @@ namespace MidaLix
 				Conditions CDS = new Conditions();
 				BuildInputConditions(CDS);
 
-				BuildInputSeletionInformation(KSI, CDS);
+				BuildInputSelectionInformation(KSI, CDS);
 
 				SimpleSelection AF = new SimpleSelection();
 				m_ReturnFans = AF.Selection(Products, KSI, m_sDataPath);
@@ -395,8 +395,8 @@ namespace MidaLix
 		/// Builds new selection information
 		/// </summary>
 		/// <param name="KSI">new selection information</param>
-		/// <param name="CDS">cdonditions</param>
-		private void BuildInputSeletionInformation(KrugerSelectionInformation KSI, Conditions CDS)
+		/// <param name="CDS">conditions</param>
+		private void BuildInputSelectionInformation(KrugerSelectionInformation KSI, Conditions CDS)
 		{
 			KSI.Conditions = CDS;
 			KSI.Volume = m_dAirVolPerFan;
@@ -465,7 +465,7 @@ namespace MidaLix
 			Conditions CDS = new Conditions();
 			BuildInputConditions(CDS);
 
-			BuildInputSeletionInformation(KSI, CDS);
+			BuildInputSelectionInformation(KSI, CDS);
 
 			SimpleSelection AF = new SimpleSelection();
 			List<Fan> fans = AF.Selection(Products, KSI, m_sDataPath);
